@@ -38,7 +38,7 @@ public class WaveData
     private float spawnDelay;
 
     public enum WaveStyle {random, pattern};
-    public enum MonsterType {krasueGreen, krasueRed, krasueBoss, frog, frogAndKrasue};
+    public enum MonsterType {krasueGreen, krasueRed, krasueBoss, frog, frogAndKrasue, random};
     /// <summary>
     /// The left/right naming is mirrored in Set_SpawnPointNumberList. right fills the low indices
     /// and left fills the high ones.
