@@ -247,7 +247,7 @@ public class FireBaseScoreManager : MonoBehaviour
         {
             leaderboard = new List<object>();
         } 
-        else if (mutableData.ChildrenCount >= GameConstant.LEADERBOARD_ALLTIMEAMOUNT)
+        else if (mutableData.ChildrenCount >= GameConstant.LEADERBOARD_WEEKLYAMOUNT)
         {
             // If the current list of players is already full, we can skip adding the player 
             // if they don't outscore any of the others.

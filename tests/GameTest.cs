@@ -1,0 +1,81 @@
+// Shared steps for the tests: each test gets its own database and PlayerPrefs files, loads scenes
+// through the example's builders and drives them as the example does (clicks, mouse, frames).
+using System;
+using System.IO;
+using System.Linq;
+using Facebook.Unity;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    readonly string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Directory.CreateDirectory(folder);
+        Environment.SetEnvironmentVariable("FIREBASE_DATABASE_FILE", Path.Combine(folder, "db.json"));
+        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_FILE", Path.Combine(folder, "prefs.txt"));
+        LoginAs(null, null, null);
+        FB.LogOut();
+        Scenes.Register();
+    }
+
+    public void Dispose() { Directory.Delete(folder, true); }
+
+    protected string DatabaseFile { get { return Path.Combine(folder, "db.json"); } }
+
+    protected static void LoginAs(string id, string first, string last)
+    {
+        Environment.SetEnvironmentVariable("FB_USER_ID", id);
+        Environment.SetEnvironmentVariable("FB_FIRST_NAME", first);
+        Environment.SetEnvironmentVariable("FB_LAST_NAME", last);
+    }
+
+    protected static void Wait(float seconds) { EngineHost.RunSeconds(seconds); }
+
+    protected static void Click(string name) { Assert.True(EngineHost.Click(name), "no button " + name); }
+
+    protected static GameObject Find(string name) { return GameObject.Find(name); }
+
+    protected static T Only<T>() { return EngineHost.Objects.Select(go => go.GetComponent<T>()).Single(c => c != null); }
+
+    protected static bool Logged(string line) { return EngineHost.Log.Contains(line); }
+
+    // The main menu after its fade-in, logged in as Ann Lee (u1) when login is true.
+    protected static void Menu(bool login = true)
+    {
+        if (login) LoginAs("u1", "Ann", "Lee");
+        EngineHost.Start("MainMenu");
+        Wait(3);
+        if (login) Click("LoginButton");
+    }
+
+    // From the main menu into the game scene, past the four tutorial steps: the waves begin.
+    protected static void Play()
+    {
+        Click("StartButton");
+        Wait(2.5f);
+        for (int i = 0; i < 4; i++) Click("NextButton");
+    }
+
+    // A press, a move and a release at one world point, as the slash cursor sees it.
+    protected static void Slash(Vector3 world)
+    {
+        Vector3 screen = Camera.main.WorldToScreenPoint(world);
+        EngineHost.SetMouse(screen, true);
+        EngineHost.RunFrame();
+        EngineHost.SetMouse(screen, true);
+        EngineHost.RunFrame();
+        EngineHost.SetMouse(screen, false);
+        EngineHost.RunFrame();
+    }
+
+    protected static string Text(string name)
+    {
+        GameObject go = Find(name);
+        return go.GetComponent<UnityEngine.UI.Text>()?.text ?? go.GetComponent<TMPro.TextMeshProUGUI>().text;
+    }
+}
