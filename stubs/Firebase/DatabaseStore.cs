@@ -14,7 +14,6 @@ namespace Firebase.Database
         private const string FileVariable = "FIREBASE_DATABASE_FILE";
         private const string DefaultFile = "firebase-database.json";
 
-        private static readonly object gate = new object();
         private static string loadedPath;
         private static object root;
 
@@ -34,32 +33,16 @@ namespace Firebase.Database
         // A fresh copy of the value at path, or null when absent.
         internal static object Read(string[] path)
         {
-            lock (gate)
-            {
-                Load();
-                return Normalize(Find(root, path, 0));
-            }
+            Load();
+            return Normalize(Find(root, path, 0));
         }
 
         // Stores a value at path (null removes it) and saves the file.
         internal static void Write(string[] path, object value)
         {
-            lock (gate)
-            {
-                Load();
-                object normalized = Normalize(value);
-                root = SetAt(root, path, 0, normalized);
-                Save();
-            }
-        }
-
-        // Runs body while holding the store, so a transaction reads and writes without interleaving.
-        internal static T Locked<T>(System.Func<T> body)
-        {
-            lock (gate)
-            {
-                return body();
-            }
+            Load();
+            root = SetAt(root, path, 0, Normalize(value));
+            Save();
         }
 
         internal static object Find(object node, string[] path, int index)
@@ -82,61 +65,25 @@ namespace Firebase.Database
             return node;
         }
 
-        // Returns the node after putting value at path below it; empty maps and lists become null.
+        // Returns the node after putting value at path below it; empty maps become null.
         private static object SetAt(object node, string[] path, int index, object value)
         {
             if (index == path.Length)
             {
                 return value;
             }
-            string key = path[index];
-            if (node is List<object> list)
-            {
-                if (int.TryParse(key, out int at) && at >= 0 && at <= list.Count && at.ToString() == key)
-                {
-                    object child = SetAt(at < list.Count ? list[at] : null, path, index + 1, value);
-                    if (at < list.Count)
-                    {
-                        list[at] = child;
-                    }
-                    else if (child != null)
-                    {
-                        list.Add(child);
-                    }
-                    TrimEnd(list);
-                    return list.Count == 0 ? null : list;
-                }
-                // Not a usable index: the list becomes a map keyed "0", "1", ...
-                var converted = new Dictionary<string, object>();
-                for (int i = 0; i < list.Count; i++)
-                {
-                    if (list[i] != null)
-                    {
-                        converted[i.ToString()] = list[i];
-                    }
-                }
-                node = converted;
-            }
             var map = node as Dictionary<string, object> ?? new Dictionary<string, object>();
-            map.TryGetValue(key, out object old);
+            map.TryGetValue(path[index], out object old);
             object updated = SetAt(old, path, index + 1, value);
             if (updated == null)
             {
-                map.Remove(key);
+                map.Remove(path[index]);
             }
             else
             {
-                map[key] = updated;
+                map[path[index]] = updated;
             }
             return map.Count == 0 ? null : map;
-        }
-
-        private static void TrimEnd(List<object> list)
-        {
-            while (list.Count > 0 && list[list.Count - 1] == null)
-            {
-                list.RemoveAt(list.Count - 1);
-            }
         }
 
         // Copies a value into the client's shape: Dictionary<string, object>, List<object>, long,
@@ -159,10 +106,6 @@ namespace Firebase.Database
                     return u <= long.MaxValue ? (object)(long)u : (double)u;
                 case float or double or decimal:
                     double d = System.Convert.ToDouble(value);
-                    if (double.IsNaN(d) || double.IsInfinity(d))
-                    {
-                        throw new System.ArgumentException("Cannot store a number that is NaN or infinite.");
-                    }
                     if (d == System.Math.Floor(d) && d >= long.MinValue && d < long.MaxValue)
                     {
                         return (long)d;
@@ -185,7 +128,6 @@ namespace Firebase.Database
                     {
                         list.Add(Normalize(item));
                     }
-                    TrimEnd(list);
                     return list.Count == 0 ? null : list;
                 default:
                     throw new System.ArgumentException("Cannot store a value of type " + value.GetType() + ".");

@@ -81,17 +81,9 @@ namespace Firebase.Database
         {
             try
             {
-                return DatabaseStore.Locked(() =>
-                {
-                    var data = new MutableData(DatabaseStore.Read(Path));
-                    TransactionResult result = handler(data);
-                    if (result == null || result.Data == null)
-                    {
-                        return Task.FromException<DataSnapshot>(new System.InvalidOperationException("Transaction aborted."));
-                    }
-                    DatabaseStore.Write(Path, result.Data.Value);
-                    return Task.FromResult(new DataSnapshot(DatabaseStore.Read(Path)));
-                });
+                TransactionResult result = handler(new MutableData(DatabaseStore.Read(Path)));
+                DatabaseStore.Write(Path, result.Data.Value);
+                return Task.FromResult(new DataSnapshot(DatabaseStore.Read(Path)));
             }
             catch (System.Exception e)
             {

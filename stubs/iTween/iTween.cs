@@ -1,7 +1,6 @@
 // Stand-in for the iTween tween asset: MoveTo, MoveBy, ShakePosition and AudioTo, each run by its
 // own iTween component that advances with scaled time and destroys itself when done.
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
@@ -19,9 +18,6 @@ public class iTween : MonoBehaviour
         Shake,
         Audio
     }
-
-    // Running tweens, so Stop can find every one on a GameObject.
-    private static readonly List<iTween> running = new List<iTween>();
 
     private Kind kind;
     private float time;
@@ -84,29 +80,19 @@ public class iTween : MonoBehaviour
 
     public static void Stop(GameObject target)
     {
-        foreach (iTween tween in running.ToArray())
+        foreach (iTween tween in target.GetComponents<iTween>())
         {
-            if (tween == null)
-            {
-                running.Remove(tween);
-            }
-            else if (tween.gameObject == target)
-            {
-                running.Remove(tween);
-                tween.enabled = false;
-                Destroy(tween);
-            }
+            tween.enabled = false;
+            Destroy(tween);
         }
     }
 
     private static iTween Add(GameObject target, Kind kind, Hashtable args)
     {
-        running.RemoveAll(t => t == null);
         iTween tween = target.AddComponent<iTween>();
         tween.kind = kind;
         tween.time = Number(args, "time", 1);
         tween.easeType = args["easetype"] is EaseType ease ? ease : EaseType.linear;
-        running.Add(tween);
         return tween;
     }
 
@@ -123,7 +109,6 @@ public class iTween : MonoBehaviour
         Apply(t);
         if (t >= 1f)
         {
-            running.Remove(this);
             Destroy(this);
         }
     }
