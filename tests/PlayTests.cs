@@ -239,7 +239,7 @@ public class PlayTests : GameTest
             Transform point = points.GetChild(i);
             float angle = i * 10 * Mathf.PI / 180;
             Vector3 place = i < 19 ? center + new Vector3(Mathf.Cos(angle), Mathf.Sin(angle), 0) * 30 : new Vector3(i == 19 ? 20 : -20, 12, -0.2f);
-            Vector3 inward = (center - place) / (center - place).magnitude;
+            Vector3 inward = (center - place) * (1 / (center - place).magnitude);
             Assert.True(Vector3.Distance(place, point.position) < 0.01f, i + " at " + point.position);
             Assert.True(Vector3.Distance(inward, point.rotation * Vector3.up) < 0.01f, i + " faces " + point.rotation * Vector3.up);
         }

@@ -16,8 +16,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float time { get { return (float)now; } }
-        public static float realtimeSinceStartup { get { return (float)realNow; } }
         public static int frameCount { get; private set; }
 
         internal static void Advance()
