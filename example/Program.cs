@@ -1,5 +1,5 @@
 // The program's start: plays the Unity player's part. Loads the scene named on the command line
-// (Preload by default), then reads commands from standard input, one a line (see README.md).
+// (Preload by default) and draws its first frame, then reads commands from standard input, one a line (see README.md).
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -13,6 +13,7 @@ public static class Program
         Console.OutputEncoding = System.Text.Encoding.UTF8;
         Scenes.Register();
         EngineHost.Start(args.Length > 0 ? args[0] : "Preload");
+        EngineHost.RunFrame(); // the player draws the first frame before any input
         Vector3 mouse = Vector3.zero;
         bool held = false;
         string line;
