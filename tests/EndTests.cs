@@ -13,7 +13,6 @@ public class EndTests : GameTest
     public void MonstersTakeHeartsUntilTheGameIsLost()
     {
         Menu();
-        Wait(0.1f);
         Play();
         EngineHost.Run(() => GameManager.instance.AddScore(true));
         Until(() => Hearts() != "Full Full Full", 12);
@@ -36,7 +35,6 @@ public class EndTests : GameTest
     public void FullDustMeterFreezesThenSlowsTime()
     {
         Menu();
-        Wait(0.1f);
         Play();
         TrailRenderer trail = Find("SlashPoint").GetComponent<TrailRenderer>();
         Image meter = Find("DustAmount").GetComponent<Image>();
@@ -70,11 +68,7 @@ public class EndTests : GameTest
     public void BossHitsScoreAfterFiveSecondsAndWinTheGame()
     {
         Menu();
-        Wait(0.1f);
-        Click("StartButton");
-        Wait(2.5f);
-        for (int i = 0; i < 4; i++) Only<WaveController>().Get_WaveDataList()[i].Clear();
-        StartWaves();
+        Play(BossFirst);
         Until(() => Find("KrasueBoss(Clone)") != null, 30);
         Transform boss = Find("KrasueBoss(Clone)").transform;
         Assert.Equal(50, boss.localPosition.y, 1);
@@ -106,7 +100,6 @@ public class EndTests : GameTest
         string allTime = "{\"User\":{\"u1\":{\"Name\":\"Ann Lee\",\"Score\":10}},\"Leaderboard\":[{\"Id\":\"u1\",\"Name\":\"Ann Lee\",\"Score\":10}]}";
         File.WriteAllText(DatabaseFile, "{\"AllTime\":" + allTime + "}");
         Menu();
-        Wait(0.1f);
         Play();
         EngineHost.Run(() => { for (int i = 0; i < 3; i++) GameManager.instance.AddScore(true); });
         Until(() => Logged("Update Finish"), 30);
@@ -120,7 +113,6 @@ public class EndTests : GameTest
     public void PauseFreezesTheGameUntilClickedAgain()
     {
         Menu();
-        Wait(0.1f);
         Play();
         Wait(5);
         Click("PauseButton");
@@ -141,7 +133,6 @@ public class EndTests : GameTest
     public void EndingButtonsRestartOrLeaveTheGame()
     {
         Menu();
-        Wait(0.1f);
         Play();
         EngineHost.Run(() => GameManager.instance.AddScore(true));
         Until(() => Find("ResetButton") != null, 30);
@@ -202,27 +193,10 @@ public class EndTests : GameTest
         File.WriteAllText(DatabaseFile, "{\"AllTime\":{\"Leaderboard\":[{\"Id\":\"a\",\"Name\":\"A\",\"Score\":5},"
             + "{\"Id\":\"b\",\"Name\":\"B\",\"Score\":9}]},\"Weekly\":{\"Leaderboard\":[{\"Id\":\"c\",\"Name\":\"C\",\"Score\":7}]}}");
         Menu();
-        Wait(0.1f);
         EngineHost.Run(() => UserManager.instance.StartCoroutine(UserManager.instance.Test()));
         Wait(0.1f);
         Assert.Equal(new[] { "Rank = 1\tName = B\tScore = 9", "Rank = 2\tName = A\tScore = 5", "Rank = 1\tName = C\tScore = 7" },
             EngineHost.Log.Where(l => l.StartsWith("Rank")));
-    }
-
-    static void StartWaves()
-    {
-        for (int i = 0; i < 4; i++) Click("NextButton");
-    }
-
-    static void Until(Func<bool> done, float seconds)
-    {
-        for (int i = 0; i < seconds * 60 && !done(); i++) EngineHost.RunFrame();
-        Assert.True(done());
-    }
-
-    static string Hearts()
-    {
-        return string.Join(" ", new[] { 1, 2, 3 }.Select(i => Find("Heart" + i).GetComponent<Image>().sprite.name.Substring(6)));
     }
 
     static GameObject[] Monsters()

@@ -1,10 +1,12 @@
 // Shared steps for the tests: each test gets its own database and PlayerPrefs files, loads scenes
 // through the example's builders and drives them as the example does (clicks, mouse, frames).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Facebook.Unity;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -44,21 +46,63 @@ public abstract class GameTest : IDisposable
 
     protected static bool Logged(string line) { return EngineHost.Log.Contains(line); }
 
+    // Runs frames until done, for at most that many seconds; fails when it never is.
+    protected static void Until(Func<bool> done, float seconds)
+    {
+        for (int i = 0; i < seconds * 60 && !done(); i++) EngineHost.RunFrame();
+        Assert.True(done());
+    }
+
     // The main menu after its fade-in, logged in as Ann Lee (u1) when login is true.
     protected static void Menu(bool login = true)
     {
         if (login) LoginAs("u1", "Ann", "Lee");
         EngineHost.Start("MainMenu");
         Wait(3);
-        if (login) Click("LoginButton");
+        if (!login) return;
+        Click("LoginButton");
+        Wait(0.1f);
     }
 
     // From the main menu into the game scene, past the four tutorial steps: the waves begin.
-    protected static void Play()
+    // change edits the five stages' wave rows first.
+    protected static void Play(Action<List<WaveData>[]> change = null)
     {
         Click("StartButton");
         Wait(2.5f);
+        change?.Invoke(Only<WaveController>().Get_WaveDataList());
+        StartWaves();
+    }
+
+    protected static void StartWaves()
+    {
         for (int i = 0; i < 4; i++) Click("NextButton");
+    }
+
+    // Empties the first four stages: the boss stage comes first.
+    protected static void BossFirst(List<WaveData>[] stages)
+    {
+        for (int i = 0; i < 4; i++) stages[i].Clear();
+    }
+
+    // The three hearts' sprites: Full or Blank.
+    protected static string Hearts()
+    {
+        return string.Join(" ", new[] { 1, 2, 3 }.Select(i => Find("Heart" + i).GetComponent<Image>().sprite.name.Substring(6)));
+    }
+
+    // A score slot's rank, name, score and tab sprite.
+    protected static string Slot(Transform slot)
+    {
+        return string.Join(" ", Enumerable.Range(0, 3).Select(i => slot.GetChild(i).GetComponent<Text>().text))
+            + " " + slot.GetChild(3).GetComponent<Image>().sprite.name;
+    }
+
+    // The leaderboard's rows, top first.
+    protected static string Rows()
+    {
+        Transform content = Find("Canvas_UI/ScoreBoard/Content").transform;
+        return string.Join("|", Enumerable.Range(0, content.childCount).Select(i => Slot(content.GetChild(i))));
     }
 
     // A press, a move and a release at one world point, as the slash cursor sees it.

@@ -32,18 +32,6 @@ public class MenuTests : GameTest
 
     static Transform Board(string part) { return Find("Canvas_UI/ScoreBoard/" + part).transform; }
 
-    static string Slot(Transform slot)
-    {
-        return string.Join(" ", Enumerable.Range(0, 3).Select(i => slot.GetChild(i).GetComponent<Text>().text))
-            + " " + slot.GetChild(3).GetComponent<Image>().sprite.name;
-    }
-
-    static string Rows()
-    {
-        Transform content = Board("Content");
-        return string.Join("|", Enumerable.Range(0, content.childCount).Select(i => Slot(content.GetChild(i))));
-    }
-
     [Fact]
     public void SplashFadesEachLogoInTurnThenLoadsTheMenu()
     {
@@ -87,7 +75,6 @@ public class MenuTests : GameTest
     {
         Store(Scores);
         Menu();
-        Wait(0.1f);
         Assert.True(Logged("ID = u1\tName = Ann Lee\tAll Time Score = 42\tWeekly Score = 7"));
         Panels(true);
     }
@@ -107,7 +94,6 @@ public class MenuTests : GameTest
     {
         Store(Scores);
         Menu();
-        Wait(0.1f);
         EngineHost.Start("MainMenu");
         Wait(2.2f);
         Assert.False(Logged("logined"));
@@ -122,7 +108,6 @@ public class MenuTests : GameTest
     public void LogoutShowsOnlyTheFirstPanel()
     {
         Menu();
-        Wait(0.1f);
         Click("LogoutButton");
         Assert.False(FB.IsLoggedIn);
         Panels(false);
@@ -144,7 +129,6 @@ public class MenuTests : GameTest
     {
         Store(Boards);
         Menu();
-        Wait(0.1f);
         Click("ScoreButton");
         Wait(0.2f);
         Assert.Equal("อันดับ 1 Cy 9 NameA01|อันดับ 2 Bo 4 NameB01", Rows());
@@ -174,7 +158,6 @@ public class MenuTests : GameTest
     public void StartButtonFadesTheMenuOutAndLoadsTheGameOnce()
     {
         Menu();
-        Wait(0.1f);
         Click("StartButton");
         Assert.Equal("StartGameClip", Sources()[4].clip.name);
         Assert.True(Anim("BG").GetBool("StartFadeOut") && Anim("Canvas_UI/Button_Panel").GetBool("StartFadeOut"));
@@ -191,7 +174,6 @@ public class MenuTests : GameTest
     public void TutorialStepsThroughFourAndTheLastStartsTheGame()
     {
         Menu();
-        Wait(0.1f);
         Click("StartButton");
         Wait(2.5f);
         EngineHost.Run(() => AudioController.SetVolumnHeartBeatLevel01(0));

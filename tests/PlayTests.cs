@@ -14,13 +14,11 @@ public class PlayTests : GameTest
     static void Begin(int keep, params WaveData[] rows)
     {
         Menu();
-        Wait(0.1f);
-        Click("StartButton");
-        Wait(2.5f);
-        List<WaveData> stage = Only<WaveController>().Get_WaveDataList()[0];
-        stage.RemoveRange(keep, stage.Count - keep);
-        stage.AddRange(rows);
-        for (int i = 0; i < 4; i++) Click("NextButton");
+        Play(stages =>
+        {
+            stages[0].RemoveRange(keep, stages[0].Count - keep);
+            stages[0].AddRange(rows);
+        });
     }
 
     static WaveData Row(WaveData.MonsterType type, Point points, int amount, int min, int max, float after = 0)
@@ -63,8 +61,6 @@ public class PlayTests : GameTest
     {
         return Text("ScoreText") + " " + Text("ComboAmountText") + " " + Text("ComboBonusText") + " " + Enumerable.Range(1, 3).Count(i => Find("ScoreParticle" + i) != null);
     }
-
-    static string Hearts() { return string.Join(" ", Enumerable.Range(1, 3).Select(i => Find("Heart" + i).GetComponent<Image>().sprite.name)); }
 
     [Fact]
     public void WavesSpawnAtTheirPointsWaitForTheirMonstersAndStagesChangeSpeed()
@@ -164,12 +160,12 @@ public class PlayTests : GameTest
         Assert.Equal("3 คอมโบ x 0 (คะแนนคูณ1) 0", Score());
         Assert.Equal(2, Monsters().OfType<Frog>().Count());
         Wait(6);
-        Assert.Equal("Heart_Full Heart_Full Heart_Blank", Hearts());
+        Assert.Equal("Full Full Blank", Hearts());
         Wait(3);
         Assert.Empty(Monsters().OfType<Frog>());
-        Assert.Equal("Heart_Full Heart_Full Heart_Full", Hearts());
+        Assert.Equal("Full Full Full", Hearts());
         Wait(2.5f);
-        Assert.Equal("Heart_Full Heart_Full Heart_Blank", Hearts());
+        Assert.Equal("Full Full Blank", Hearts());
     }
 
     [Fact]

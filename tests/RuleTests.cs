@@ -48,7 +48,6 @@ public class RuleTests : GameTest
     public void HitsAreIgnoredForTwoSecondsAndHpStaysWithinZeroToThree()
     {
         Menu();
-        Wait(0.1f);
         Click("StartButton");
         Wait(2.5f);
         Game(g => { g.LoseHP(); g.LoseHP(); });
@@ -74,12 +73,8 @@ public class RuleTests : GameTest
     public void PauseInSlowMotionResumesAtTheSlowScale()
     {
         Menu();
-        Wait(0.1f);
-        Click("StartButton");
-        Wait(2.5f);
-        for (int i = 0; i < 4; i++) Only<WaveController>().Get_WaveDataList()[i].Clear();
-        for (int i = 0; i < 4; i++) Click("NextButton");
-        for (int i = 0; i < 60 * 40 && Time.timeScale != 0.3f; i++) EngineHost.RunFrame();
+        Play(BossFirst);
+        Until(() => Time.timeScale == 0.3f, 40);
         Click("PauseButton");
         Assert.Equal(0, Time.timeScale);
         Wait(6);
@@ -116,7 +111,6 @@ public class RuleTests : GameTest
         try
         {
             Menu();
-            Wait(0.1f);
             Upload(score);
         }
         finally
@@ -143,14 +137,13 @@ public class RuleTests : GameTest
             }
         }.ToJsonString());
         Menu();
-        Wait(0.1f);
         Click("ScoreButton");
         Wait(0.1f);
-        Assert.Equal(new[] { "อันดับ 1 d 8", "อันดับ 2 u1 4" }, Slots());
-        Assert.Equal("อันดับ 2 Ann Lee 4", Slot(Find("Canvas_UI/ScoreBoard/MyScore").transform));
+        Assert.Equal("อันดับ 1 d 8 NameA01|อันดับ 2 u1 4 NameB01", Rows());
+        Assert.Equal("อันดับ 2 Ann Lee 4 NameA01", Slot(Find("Canvas_UI/ScoreBoard/MyScore").transform));
         Click("AllTimeButton");
-        Assert.Equal(new[] { "อันดับ 1 b 9", "อันดับ 2 c 7", "อันดับ 3 a 5" }, Slots());
-        Assert.Equal("- Ann Lee 0", Slot(Find("Canvas_UI/ScoreBoard/MyScore").transform));
+        Assert.Equal("อันดับ 1 b 9 NameA01|อันดับ 2 c 7 NameB01|อันดับ 3 a 5 NameA01", Rows());
+        Assert.Equal("- Ann Lee 0 NameA01", Slot(Find("Canvas_UI/ScoreBoard/MyScore").transform));
     }
 
     [Fact]
@@ -160,7 +153,6 @@ public class RuleTests : GameTest
             + "\"Weekly\":{\"User\":{\"u1\":{\"Name\":\"Ann Lee\",\"Score\":30}}}}");
         string before = File.ReadAllText(DatabaseFile);
         Menu();
-        Wait(0.1f);
         Upload(20);
         Assert.Equal(before, File.ReadAllText(DatabaseFile));
         Upload(30);
@@ -189,19 +181,4 @@ public class RuleTests : GameTest
         return new JsonObject { ["Id"] = id, ["Name"] = id, ["Score"] = score };
     }
 
-    static string Hearts()
-    {
-        return string.Join(" ", new[] { 1, 2, 3 }.Select(i => Find("Heart" + i).GetComponent<Image>().sprite.name.Substring(6)));
-    }
-
-    static string Slot(Transform slot)
-    {
-        return string.Join(" ", new[] { 0, 1, 2 }.Select(i => slot.GetChild(i).GetComponent<Text>().text));
-    }
-
-    static string[] Slots()
-    {
-        Transform content = Find("Canvas_UI/ScoreBoard/Content").transform;
-        return Enumerable.Range(0, content.childCount).Select(i => Slot(content.GetChild(i))).ToArray();
-    }
 }
