@@ -83,7 +83,7 @@ namespace Firebase.Database
             {
                 TransactionResult result = handler(new MutableData(DatabaseStore.Read(Path)));
                 DatabaseStore.Write(Path, result.Data.Value);
-                return Task.FromResult(new DataSnapshot(DatabaseStore.Read(Path)));
+                return Task.FromResult(new DataSnapshot(result.Data.Value));
             }
             catch (System.Exception e)
             {
