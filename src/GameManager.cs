@@ -150,10 +150,10 @@ public class GameManager : MonoBehaviour {
 
     /// <summary>
     /// A hit starts a window of IMMORTAL_DURATION seconds in which further hits are ignored; hp is
-    /// clamped at 0 and the game ends once it reaches 0.
+    /// clamped at 0 and the game ends once it reaches 0; hits after that are ignored.
     /// </summary>
     public void LoseHP() {
-        if (isImmortal == false) {
+        if (isImmortal == false && hp > 0) {
             isImmortal = true;
             currentImmortalDuration = 0;
 
@@ -170,9 +170,11 @@ public class GameManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Healing is clamped at CHARACTER_HP.
+    /// Healing is clamped at CHARACTER_HP; a lost game stays lost.
     /// </summary>
     public void RestoreHP() {
+        if (hp <= 0) return;
+
         hp = hp + 1 > GameConstant.CHARACTER_HP ? GameConstant.CHARACTER_HP : hp + 1;
 
         UpdateHPUI();

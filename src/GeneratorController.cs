@@ -58,6 +58,10 @@ public class GeneratorController : MonoBehaviour {
         if (createAllWave != null) {
             StopCoroutine(createAllWave);
         }
+
+        // Concurrent spawns of a random wave share the spawnMonster field, so only the last one
+        // is stopped above.
+        StopAllCoroutines();
     }
 
     /// <summary>

@@ -108,7 +108,7 @@ public class MouseController : MonoBehaviour
     IEnumerator ShowTrail()
     {
         yield return null; // wait 1 frame
-        cutTrail.emitting = true;
+        cutTrail.emitting = isCutting;
     }
 
     void CheckQuickTime()

@@ -52,8 +52,9 @@ public class WaveController : MonoBehaviour
         // range 3 to 15 therefore enables points 3 through 14.
         sewerWave.Add(CreateWaveData(WaveData.WaveStyle.random, 3, WaveData.SpawnPointType.random, 3, 15, 0f, 3f, WaveData.MonsterType.krasueGreen, GameConstant.MovingStyle.swing, 0.0f));
         sewerWave.Add(CreateWaveData(WaveData.WaveStyle.random, 5, WaveData.SpawnPointType.random, 0, 19, 0f, 2f, WaveData.MonsterType.krasueGreen, GameConstant.MovingStyle.normal, 0.0f));
-        // With min equal to max, the half-open range in WaveData enables no spawn point at all for
-        // a fix wave. The same applies to the 3, 3 and 1, 1 rows.
+        // With min equal to max, the half-open range in WaveData enables no spawn point in the mask
+        // of a fix wave, but GeneratorController picks fix points from min and max alone, so all
+        // five spawn at point 14. The same applies to the 3, 3 and 1, 1 rows.
         sewerWave.Add(CreateWaveData(WaveData.WaveStyle.random, 5, WaveData.SpawnPointType.fix, 14, 14, 1f, 1f, WaveData.MonsterType.krasueGreen, GameConstant.MovingStyle.swing, 0.0f));
         sewerWave.Add(CreateWaveData(WaveData.WaveStyle.random, 5, WaveData.SpawnPointType.fix, 3, 3, 1f, 1f, WaveData.MonsterType.krasueGreen, GameConstant.MovingStyle.swing, 0.0f));
         sewerWave.Add(CreateWaveData(WaveData.WaveStyle.random, 3, WaveData.SpawnPointType.random, 0, 19, 1f, 1f, WaveData.MonsterType.krasueRed, GameConstant.MovingStyle.normal, 0.0f));

@@ -32,6 +32,24 @@ public class EndTests : GameTest
     }
 
     [Fact]
+    public void ALostGameStaysLostAndSpawnsNoMore()
+    {
+        Menu();
+        Play(stages => stages[0].Insert(0, new WaveData(WaveData.WaveStyle.random, 3, WaveData.SpawnPointType.random, 0, 19, 10, 10, WaveData.MonsterType.krasueGreen, GameConstant.MovingStyle.normal, 0)));
+        for (int i = 0; i < 3; i++)
+        {
+            EngineHost.Run(() => GameManager.instance.LoseHP());
+            Wait(2.1f);
+        }
+        // the wave's three spawns were still waiting when the last heart went
+        Wait(4);
+        Assert.Empty(Monsters());
+        EngineHost.Run(() => GameManager.instance.LoseHP());
+        Wait(3.1f);
+        Assert.Single(EngineHost.Log.Where(l => l == "Update Finish"));
+    }
+
+    [Fact]
     public void FullDustMeterFreezesThenSlowsTime()
     {
         Menu();

@@ -65,7 +65,7 @@ public class RuleTests : GameTest
         }
         Assert.Equal("Blank Blank Blank", Hearts());
         Game(g => { g.AddScore(true); g.RestoreHP(); });
-        Assert.Equal("Full Blank Blank", Hearts());
+        Assert.Equal("Blank Blank Blank", Hearts());
         Assert.Equal("0", Text("ScoreText"));
     }
 

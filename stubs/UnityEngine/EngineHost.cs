@@ -342,6 +342,11 @@ namespace UnityEngine
             foreach (Coroutine c in routines.Where(r => r.routine == routine).ToArray()) Finish(c);
         }
 
+        internal static void StopAllCoroutines(MonoBehaviour owner)
+        {
+            foreach (Coroutine c in routines.Where(r => r.owner == owner).ToArray()) Finish(c);
+        }
+
         static void Finish(Coroutine c)
         {
             c.done = true;

@@ -159,6 +159,8 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutine(routine); }
 
+        public void StopAllCoroutines() { EngineHost.StopAllCoroutines(this); }
+
         public void Invoke(string methodName, float time) { EngineHost.Invoke(this, methodName, time); }
 
         public static void print(object message) { Debug.Log(message); }
