@@ -46,7 +46,7 @@ public class EndTests : GameTest
         Assert.Empty(Monsters());
         EngineHost.Run(() => GameManager.instance.LoseHP());
         Wait(3.1f);
-        Assert.Single(EngineHost.Log.Where(l => l == "Update Finish"));
+        Assert.Single(EngineHost.Log, l => l == "Update Finish");
     }
 
     [Fact]
