@@ -35,7 +35,7 @@ public class EndTests : GameTest
     public void ALostGameStaysLostAndSpawnsNoMore()
     {
         Menu();
-        Play(stages => stages[0].Insert(0, new WaveData(WaveData.WaveStyle.random, 3, WaveData.SpawnPointType.random, 0, 19, 10, 10, WaveData.MonsterType.krasueGreen, GameConstant.MovingStyle.normal, 0)));
+        Play(stages => stages[0].Insert(0, Row(WaveData.MonsterType.krasueGreen, WaveData.SpawnPointType.random, 3, 0, 19, 10)));
         for (int i = 0; i < 3; i++)
         {
             EngineHost.Run(() => GameManager.instance.LoseHP());

@@ -74,6 +74,12 @@ public abstract class GameTest : IDisposable
         StartWaves();
     }
 
+    // A random-style wave row of normal movers, each spawning after the given seconds.
+    protected static WaveData Row(WaveData.MonsterType type, WaveData.SpawnPointType points, int amount, int min, int max, float after = 0)
+    {
+        return new WaveData(WaveData.WaveStyle.random, amount, points, min, max, after, after, type, GameConstant.MovingStyle.normal, 0);
+    }
+
     protected static void StartWaves()
     {
         for (int i = 0; i < 4; i++) Click("NextButton");

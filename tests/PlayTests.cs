@@ -21,11 +21,6 @@ public class PlayTests : GameTest
         });
     }
 
-    static WaveData Row(WaveData.MonsterType type, Point points, int amount, int min, int max, float after = 0)
-    {
-        return new WaveData(WaveData.WaveStyle.random, amount, points, min, max, after, after, type, GameConstant.MovingStyle.normal, 0);
-    }
-
     static WaveData One(WaveData.MonsterType type, int point) { return Row(type, Point.random, 1, point, point + 1); }
 
     static List<MonsterController> Monsters()
