@@ -22,7 +22,7 @@ public class SimpleObjectPool : MonoBehaviour
         }
         else
         {
-            spawnedGameObject = (GameObject)Instantiate(prefab);
+            spawnedGameObject = Instantiate(prefab);
         }
 
         // enable and return it
