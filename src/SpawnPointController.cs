@@ -20,7 +20,7 @@ public class SpawnPointController : MonoBehaviour
         float x = GameConstant.SPAWNPOINT_RADIUS * Mathf.Cos(direction * Mathf.PI / 180) + GameConstant.SPAWNPOINT_CENTER.x;
         float y = GameConstant.SPAWNPOINT_RADIUS * Mathf.Sin(direction * Mathf.PI / 180) + GameConstant.SPAWNPOINT_CENTER.y;
         transform.position = new Vector3(x, y, GameConstant.SPAWNPOINT_CENTER.z);
-        // Rotated so local up points away from the centre along the radius.
+        // Rotated so local up points along the radius toward the centre.
         transform.eulerAngles = new Vector3(0, 0, 90 + direction);
     }
 
