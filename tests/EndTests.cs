@@ -1,4 +1,5 @@
-// One test a job for jobs 13, 15-20, 23 and 24, through the example's scenes, clicks and frames.
+// The end of a game (a loss, the dust special, the boss, the score upload, pause, the ending
+// buttons), the FPS counter, the app link and the leaderboard dump, through the example's scenes.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// The rules the jobs rest on: combo tiers, quick-time bonus, hp, the kept time scale, the
+// The rules of play and of the boards: combo tiers, quick-time bonus, hp, the kept time scale, the
 // leaderboard transactions, sorting and ranks, and scores kept only when higher.
 using System;
 using System.IO;
