@@ -152,8 +152,8 @@ public class WaveData
             }
         }
         else if(spawnPointType == SpawnPointType.pattern1){
-            // Pattern waves use a two-entry list that is unrelated to SPAWNPOINT_AMOUNT.
-            spawnPointNumberList = new int[2];
+            // Pattern waves use one entry per pattern spawn point, not SPAWNPOINT_AMOUNT.
+            spawnPointNumberList = new int[GameConstant.SPAWNPOINTPATTERN1_AMOUNT];
             for(int i = 0; i < spawnPointNumberList.Length ; i++){
                 spawnPointNumberList[i] = 1;
             }
