@@ -218,11 +218,6 @@ public class EndTests : GameTest
             EngineHost.Log.Where(l => l.StartsWith("Rank")));
     }
 
-    static GameObject[] Monsters()
-    {
-        return EngineHost.Objects.Where(go => go.GetComponent<MonsterController>() != null).ToArray();
-    }
-
     static bool Playing(string clip)
     {
         return EngineHost.Objects.SelectMany(go => go.GetComponents<AudioSource>()).Any(s => s.isPlaying && s.clip.name == clip);

@@ -111,6 +111,12 @@ public abstract class GameTest : IDisposable
         return string.Join("|", Enumerable.Range(0, content.childCount).Select(i => Slot(content.GetChild(i))));
     }
 
+    // The live monsters.
+    protected static List<MonsterController> Monsters()
+    {
+        return EngineHost.Objects.Select(go => go.GetComponent<MonsterController>()).Where(m => m != null).ToList();
+    }
+
     // A press, a move and a release at one world point, as the slash cursor sees it.
     protected static void Slash(Vector3 world)
     {

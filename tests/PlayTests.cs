@@ -23,11 +23,6 @@ public class PlayTests : GameTest
 
     static WaveData One(WaveData.MonsterType type, int point) { return Row(type, Point.random, 1, point, point + 1); }
 
-    static List<MonsterController> Monsters()
-    {
-        return EngineHost.Objects.Select(go => go.GetComponent<MonsterController>()).Where(m => m != null).ToList();
-    }
-
     static IEnumerable<Transform> Tree(Transform t)
     {
         return new[] { t }.Concat(Enumerable.Range(0, t.childCount).SelectMany(i => Tree(t.GetChild(i))));
