@@ -18,7 +18,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Directory.CreateDirectory(folder);
-        Environment.SetEnvironmentVariable("FIREBASE_DATABASE_FILE", Path.Combine(folder, "db.json"));
+        Environment.SetEnvironmentVariable("FIREBASE_DATABASE_FILE", DatabaseFile);
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS_FILE", Path.Combine(folder, "prefs.txt"));
         LoginAs(null, null, null);
         FB.LogOut();
